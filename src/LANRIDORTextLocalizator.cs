@@ -24,7 +24,31 @@ public class LANRIDORTextLocalizator : MonoBehaviour
 
 	private Text text;
 
+	[System.Serializable]
+	public class Row
+	{
+		public string key;
+		public string text;
+	}
+
+	/// <summary>
+	/// Shows the key's text from the Localization sheet of the saved language, EN by default. An
+	/// unknown key leaves the text as it was.
+	/// </summary>
 	void Refresh ()
 	{
+		if (text == null)
+			text = GetComponent<Text> ();
+
+		Languages language = (Languages)PlayerPrefs.GetInt ("language", (int)Languages.EN);
+		Row[] rows = LANRIDORCloud.ReadSheet<Row> ("Localization", language.ToString ());
+		if (rows == null)
+			return;
+
+		foreach (Row row in rows)
+		{
+			if (row.key == textKey)
+				text.text = row.text;
+		}
 	}
 }

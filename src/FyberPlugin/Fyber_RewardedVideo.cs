@@ -1,4 +1,3 @@
-using FyberLitJson;
 using UnityEngine;
 
 namespace FyberPlugin {
