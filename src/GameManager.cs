@@ -117,8 +117,8 @@ public class GameManager : MonoBehaviour
 
 
 
-		// Money comes from PlayerPrefs and is 0 when the key is missing.
-		money = PlayerPrefs.GetInt("money", 0);
+		// Money comes from PlayerPrefs; a first start gets the balance's amazonMoney.
+		money = PlayerPrefs.GetInt("money", moneyOnStart);
 		UpdateMoneyTexts();
 	}
 

@@ -43,6 +43,7 @@ public class TestAds : MonoBehaviour
         charText.text += ok ? "Загружены данные по Crosspromo и Youtube\n" : "Не загружены данные по Crosspromo и Youtube\n";
         adsLoaded = true;
         loadingPanel.SetActive(false);
+        OnLoad(bookId, ok);
     }
 
      /// <summary>
