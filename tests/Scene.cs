@@ -21,6 +21,15 @@ public abstract class Scene : IDisposable
 
     protected Scene(string first = "Menu")
     {
+        Console.SetOut(log);
+        Reset(first);
+    }
+
+    /// <summary>
+    /// A fresh start, as after the game is closed with its PlayerPrefs gone.
+    /// </summary>
+    protected static void Reset(string first)
+    {
         Player.Clear();
         foreach (FieldInfo field in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
@@ -35,7 +44,6 @@ public abstract class Scene : IDisposable
                 field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             }
         }
-        Console.SetOut(log);
         Scenes.Register(first);
     }
 
@@ -69,6 +77,16 @@ public abstract class Scene : IDisposable
         Wait(Shell.Frame);
     }
 
+    /// <summary>
+    /// Opens the Menu's shop and runs a frame, so that the shop starts.
+    /// </summary>
+    protected static ShopManager OpenShop()
+    {
+        Find<MenuManager>().OpenShop();
+        Wait(Shell.Frame);
+        return Find<ShopManager>();
+    }
+
     protected static void Wait(float seconds)
     {
         Player.Run(seconds, Shell.Frame);
@@ -79,9 +97,35 @@ public abstract class Scene : IDisposable
         return Object.FindObjectOfType<T>();
     }
 
+    /// <summary>
+    /// The first object of that name, active or not; parent/child names one under another.
+    /// </summary>
     protected static GameObject Go(string name)
     {
-        return Object.FindObjectsOfType<GameObject>().FirstOrDefault(go => go.name == name);
+        string[] path = name.Split('/');
+        if (path.Length > 1)
+        {
+            return Go(Go(path[0]).transform, path[1]);
+        }
+        return Object.FindObjectsOfType<GameObject>().Where(go => go.transform.parent == null)
+            .Select(go => Go(go.transform, name)).FirstOrDefault(go => go != null);
+    }
+
+    private static GameObject Go(Transform t, string name)
+    {
+        if (t.name == name)
+        {
+            return t.gameObject;
+        }
+        for (int i = 0; i < t.childCount; i++)
+        {
+            GameObject found = Go(t.GetChild(i), name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
     }
 
     protected static string Text(string name)
