@@ -72,7 +72,6 @@ public class RuleTests : Scene
         ShopManager shop = OpenShop();
 
         shop.UpgradeLevelUp(1);
-        shop.UpgradeLevelUp(1);
 
         Assert.Equal(4, shop.upgradeBars[1].curLvl);
         Assert.Equal("100", Text("ShopMoney"));

@@ -247,7 +247,7 @@ namespace UnityEngine
     {
         public void StartCoroutine(IEnumerator routine)
         {
-            Player.Run(new Player.Routine { owner = this, body = routine });
+            Player.StartRoutine(new Player.Routine { owner = this, body = routine });
         }
     }
 

@@ -258,7 +258,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Run(Routine r)
+        internal static void StartRoutine(Routine r)
         {
             routines.Add(r);
             Advance(r);
@@ -396,7 +396,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
                     {
                         yield return f;
                     }
