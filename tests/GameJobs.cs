@@ -36,7 +36,8 @@ public class GameJobs : Scene
     public void Job11_Crafting()
     {
         Play(1);
-        UseAt("EngineStorage");
+        Find<PlayerController>().transform.position = new Vector3(3, 0, 0);
+        Go("EngineStorageCanvas").GetComponent<IngridientCanvas>().TakeIngridient(0);
         Assert.Equal("engine", InHands());
         UseAt("Workbench");
         Assert.Null(InHands());
