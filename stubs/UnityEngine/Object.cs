@@ -333,7 +333,6 @@ namespace UnityEngine
             if (newParent != null)
             {
                 newParent.children.Add(this);
-                gameObject.prefab = newParent.gameObject.prefab;
             }
             if (worldPositionStays)
             {
