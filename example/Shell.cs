@@ -32,11 +32,11 @@ public static class Shell
                     Look(root.transform, 0);
                 }
                 return true;
-            case "wait" when words.Length == 2:
-                Player.Run(float.Parse(words[1], CultureInfo.InvariantCulture), Frame);
+            case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                Player.Run(seconds, Frame);
                 return true;
-            case "axis" when words.Length == 3:
-                Player.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+            case "axis" when words.Length >= 3 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out float value):
+                Player.SetAxis(string.Join(" ", words[1..^1]), value);
                 return true;
             case "tap" when words.Length >= 3:
                 Tap(words[1], words[2], words.Skip(3).ToArray());
@@ -84,14 +84,16 @@ public static class Shell
             foreach (MethodInfo method in owner.GetType().GetMethods().Where(m => m.Name == methodName))
             {
                 ParameterInfo[] ps = method.GetParameters();
-                if (args.Length > ps.Length || ps.Skip(args.Length).Any(p => !p.HasDefaultValue))
+                string[] given = args.Length > ps.Length && ps.Length > 0
+                    ? args.Take(ps.Length - 1).Append(string.Join(" ", args.Skip(ps.Length - 1))).ToArray() : args;
+                if (given.Length > ps.Length || ps.Skip(given.Length).Any(p => !p.HasDefaultValue))
                 {
                     continue;
                 }
                 object[] values;
                 try
                 {
-                    values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+                    values = ps.Select((p, i) => i < given.Length ? Convert(given[i], p.ParameterType) : p.DefaultValue).ToArray();
                 }
                 catch (FormatException)
                 {
