@@ -29,7 +29,7 @@ public class Storage : MonoBehaviour, IUsable
 
     public Ingridient Use(Ingridient ingridient)
     {
-        if (ingridient != null)
+        if (!CanUse(ingridient))
         {
             return null;
         }
