@@ -95,8 +95,11 @@ public class CarLiftVisualization : InstrumentVisualization
                 if (slots[i]._name != namesOfitemsOnTheTable[i])
                 {
                     Destroy(slots[i].obj);
+                    GameObject item = ItemsDB.Instance.GetIngridientItem(namesOfitemsOnTheTable[i]);
+                    if (item == null)
+                        continue;
                     slots[i]._name = namesOfitemsOnTheTable[i];
-                    slots[i].obj = Instantiate(ItemsDB.Instance.GetIngridientItem(namesOfitemsOnTheTable[i]), slots[i].placement, false) as GameObject;
+                    slots[i].obj = Instantiate(item, slots[i].placement, false) as GameObject;
                     slots[i].obj.transform.localPosition = Vector3.zero;
                 }
             }

@@ -103,6 +103,12 @@ public class GameManager : MonoBehaviour
 		GBNHZinit.RemoveOnLoadListener(OnLoad);
 	}
 
+	private void OnDestroy()
+	{
+		Instrument.OrderIsReady -= OnOrderReady;
+		LANRIDORCheatGUI.OnAddMoney -= AddMoney;
+	}
+
 
 	private void LoadPrefs()
 	{

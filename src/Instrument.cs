@@ -159,6 +159,12 @@ public class Instrument : Ingridient, IUsable
         isSlotsCanBeCooked = false;
         isInWorkNow = false;
         ClearIngridients();
+        if (burn)
+        {
+            StopBurn();
+            if (visualization != null)
+                visualization.EndWork();
+        }
 
         if (isWorkingBlockControl)
         {

@@ -253,8 +253,8 @@ public class OrderManager : MonoBehaviour
         }
 
         //Таймер на миссию
-        float minutes = Mathf.FloorToInt(missionTimer / 60);
-        float seconds = Mathf.CeilToInt(missionTimer % 60);
+        float minutes = Mathf.CeilToInt(missionTimer) / 60;
+        float seconds = Mathf.CeilToInt(missionTimer) % 60;
         missionTimerText.text = minutes.ToString("00") + ":" + seconds.ToString("00");
         if (missionTimer > 0)
         {
@@ -280,6 +280,7 @@ public class OrderManager : MonoBehaviour
                 FlurryEvents.Instance.StringKeyEvent("RecipeFailed", order.ingridientName);
                 Destroy(order.orderButton.gameObject);
                 orders.Remove(order);
+                i--;
                 failedOrders++;
 
                 OrderFailed();
@@ -439,6 +440,7 @@ public class OrderManager : MonoBehaviour
 
     public void ResetTimer()
     {
+        StopAllCoroutines();
         DeleteAllOrders();
 
         missionTimerText.gameObject.SetActive(false);
@@ -448,6 +450,7 @@ public class OrderManager : MonoBehaviour
         completedOrders = 0;
         failedOrders = 0;
 
+        penaltyInpercents = 0;
         penaltyInGold = 0;
         tipSum = 0;
         totalReward = 0;

@@ -148,7 +148,7 @@ public class ShopManager : MonoBehaviour {
   public void UpgradeLevelUp(int id) {
     var nextLvl = upgradeBars[id].curLvl + 1;
     if (nextLvl == upgradeBars[id].upgradePrices.Length) {
-      nextLvl = upgradeBars[id].curLvl;
+      return;
     }
 
     if (nextLvl > maximumUpgradeLvl) {

@@ -30,6 +30,9 @@ public class GameJobs : Scene
         Assert.Null(Go("car_city_dummy(Clone)"));
         Wait(5.5f);
         Assert.Single(orders.orders);
+        Go("Lift").GetComponent<CarLiftVisualization>().SyncSlots(new List<string> { "wheel", "nothing" }, 0);
+        Assert.Equal("wheel(Clone)", Go("Place1").transform.GetChild(0).name);
+        Assert.Equal(0, Go("Place2").transform.childCount);
     }
 
     [Fact]
@@ -134,10 +137,16 @@ public class GameJobs : Scene
         Assert.True(Go("GamePanel").activeSelf);
 
         Wait(5.1f);
+        Find<OrderManager>().orders[0].timeForOrder = 0;
+        Wait(5.3f);
         Find<OrderManager>().CheckInOrders("car_city");
         game.PlayNext();
         Assert.Equal(0, Find<OrderManager>().completedOrders);
         Assert.Empty(Find<OrderManager>().orders);
+        Wait(5.2f);
+        Assert.True(Find<OrderManager>().CheckInOrders("car_city"));
+        game.MissionEnded();
+        Assert.Equal("0 coins", Text("Penalty"));
         game.OpenShop();
         Assert.True(Go("ShopPanel").activeSelf);
 

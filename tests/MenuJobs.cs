@@ -1,5 +1,6 @@
 using System.IO;
 using System.Net.NetworkInformation;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,6 +49,11 @@ public class MenuJobs : Scene
         Wait(Shell.Frame);
         Assert.Equal("1300", Text("Money"));
         Assert.Equal(1300, PlayerPrefs.GetInt("money"));
+        foreach (FieldInfo handlers in new[] { typeof(LANRIDORCheatGUI).GetField("OnAddMoney", BindingFlags.Static | BindingFlags.NonPublic),
+            typeof(Instrument).GetField("OrderIsReady", BindingFlags.Static | BindingFlags.NonPublic) })
+        {
+            Assert.All(((System.Delegate)handlers.GetValue(null)).GetInvocationList(), handler => Assert.True((Object)handler.Target != null));
+        }
     }
 
     [Fact]

@@ -78,6 +78,10 @@ public class RuleTests : Scene
         Assert.False(shop.upgradeBars[1].slot.costText.gameObject.activeSelf);
         Assert.False(shop.upgradeBars[1].slot.upgradeButton.activeSelf);
         Assert.Equal("Mission time +60 s", shop.upgradeBars[1].slot.upgradeDescriptionText.text);
+        Find<GameManager>().AddMoney(1000);
+        shop.UpgradeLevelUp(1);
+        Assert.Equal(4, shop.upgradeBars[1].curLvl);
+        Assert.Equal("1100", Text("ShopMoney"));
     }
 
     [Fact]

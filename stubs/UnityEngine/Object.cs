@@ -249,6 +249,11 @@ namespace UnityEngine
         {
             Player.StartRoutine(new Player.Routine { owner = this, body = routine });
         }
+
+        public void StopAllCoroutines()
+        {
+            Player.StopRoutines(this);
+        }
     }
 
     public class ScriptableObject : Object
