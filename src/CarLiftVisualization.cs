@@ -67,7 +67,7 @@ public class CarLiftVisualization : InstrumentVisualization
                         if (item != null)
                         {
                             slots[i]._name = namesOfitemsOnTheTable[i];
-                            slots[i].obj = Instantiate(item, slots[i].placement, false) as GameObject;
+                            slots[i].obj = Instantiate(item, slots[i].placement, false);
                             // Zero local position snaps the item onto its placement whatever the
                             // prefab's offset.
                             slots[i].obj.transform.localPosition = Vector3.zero;
@@ -99,7 +99,7 @@ public class CarLiftVisualization : InstrumentVisualization
                     if (item == null)
                         continue;
                     slots[i]._name = namesOfitemsOnTheTable[i];
-                    slots[i].obj = Instantiate(item, slots[i].placement, false) as GameObject;
+                    slots[i].obj = Instantiate(item, slots[i].placement, false);
                     slots[i].obj.transform.localPosition = Vector3.zero;
                 }
             }
@@ -179,7 +179,7 @@ public class CarLiftVisualization : InstrumentVisualization
         {
             Destroy(car);
         }
-        car = Instantiate(go, carPlacement, false) as GameObject;
+        car = Instantiate(go, carPlacement, false);
         car.transform.localPosition = Vector3.zero;
     }
     /// <summary>

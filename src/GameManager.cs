@@ -246,7 +246,7 @@ public class GameManager : MonoBehaviour
         // a loss.
         float percent;
         if (orderManager.completedOrders + orderManager.failedOrders != 0)
-            percent = (orderManager.completedOrders / ((float)orderManager.completedOrders + (float)orderManager.failedOrders));
+            percent = (orderManager.completedOrders / ((float)orderManager.completedOrders + orderManager.failedOrders));
         else
             percent = 0;
 
