@@ -87,7 +87,7 @@ public class CarLiftVisualization : InstrumentVisualization
     /// </summary>
     public void SyncSlots(List<string> namesOfitemsOnTheTable,int m)
     {
-        int index = ClosestSpot();
+        ClosestSpot();
         for (int i = slots.Length - 1; i >= 0; i--)
         {
             if (namesOfitemsOnTheTable.Count > i)

@@ -289,7 +289,7 @@ public class OrderManager : MonoBehaviour
             }
 
             // Only the first three orders show a button; the rest wait hidden.
-            order.orderButton.gameObject.SetActive(i <= 2 ? true : false);
+            order.orderButton.gameObject.SetActive(i <= 2);
         }
     }
 
@@ -310,7 +310,7 @@ public class OrderManager : MonoBehaviour
             // Example: rareChance 4 sets the cut at 48, so rolls 48–99 (52%) give an expensive
             // order; rareChance 0 gives an even chance.
             int roll = UnityEngine.Random.Range(0, 100);
-            isExpensiveOrder = roll < (50f - rareChance / 2f) ? false : true;
+            isExpensiveOrder = roll >= 50f - rareChance / 2f;
         }
         ordersTimer = ordersInterval;
 

@@ -180,7 +180,6 @@ public class ShopManager : MonoBehaviour {
     // The inspector isBought is the default when no key exists yet. It is written back, so the key
     // exists after the first launch.
     currentSelectedSkin = PlayerPrefs.GetInt("selectedItem", 0);
-    var also = upgradeBars.Length;
     for (int i = 0; i < skins.Length; i++) {
       int defaultVal = skins[i].isBought ? 1 : 0;
       skins[i].isBought = PlayerPrefs.GetInt("ItemBuyed" + i, defaultVal) > 0;
@@ -188,7 +187,7 @@ public class ShopManager : MonoBehaviour {
 
       skins[i].slot.Initialize(this, skins[i].skinSprite, skins[i].nameInShop, skins[i].price);
 
-      for (int j = 0; j < also; j++) {
+      for (int j = 0; j < upgradeBars.Length; j++) {
         upgradeBars[j].slot.Initialize(upgradeBars[j].name, upgradeBars[j].description, upgradeBars[j].parameterPrefix);
         upgradeBars[j].curLvl = PlayerPrefs.GetInt("Upgrade" + j, 0);
       }
