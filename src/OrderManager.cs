@@ -118,7 +118,7 @@ public class OrderManager : MonoBehaviour
         Initialize();
 
         //Вычитываем настройки апгрейдов
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < bonusTimes.Length; i++)
         {
             BalanceLoader.Upgrade upgrade;
 
