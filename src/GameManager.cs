@@ -92,7 +92,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	private void OnLoad(bool a)
+	private void OnLoad(bool status)
 	{
 		LoadPrefs();
 	}
