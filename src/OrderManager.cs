@@ -35,7 +35,6 @@ public class OrderManager : MonoBehaviour
         public float timeForOrder;
         public OrderButton orderButton;
 
-        //добавлено
         public GameObject receiptDummy;
     }
     
