@@ -162,8 +162,6 @@ public class Instrument : Ingridient, IUsable
         if (burn)
         {
             StopBurn();
-            if (visualization != null)
-                visualization.EndWork();
         }
 
         if (isWorkingBlockControl)
@@ -376,8 +374,6 @@ public class Instrument : Ingridient, IUsable
             if (burn)
             {
                 StopBurn();
-                if (visualization != null)
-                    visualization.EndWork();
             }
 
             UpdateCanvas();
@@ -447,6 +443,7 @@ public class Instrument : Ingridient, IUsable
         if (visualization != null)
         {
             visualization.EndBurn();
+            visualization.EndWork();
         }
         burn = false;
 
